@@ -299,13 +299,13 @@ public class Kisser : MonoBehaviour {
 				// Shake grows linearly inside 6 units: at 3 units, ratio 0.5 gives shakiness 0.1.
 				float ratio = 1f - (distance / SHAKE_DISTANCE);
 				GetComponentInChildren<Shaker> ().shakiness = ratio * SHAKE_AMOUNT;
-				GetComponentInChildren<DrippyField>().enabled = true;
+				GetComponentInChildren<SweatField>().enabled = true;
 			} else {
 				Shaker shaker = GetComponentInChildren<Shaker> ();
 				// Away from the edge, shake decays by 1 per second down to 0.
 				shaker.shakiness = Mathf.Clamp (shaker.shakiness - Time.deltaTime, 0, 1);
 
-				GetComponentInChildren<DrippyField>().enabled = false;
+				GetComponentInChildren<SweatField>().enabled = false;
 			}
 		}
 
