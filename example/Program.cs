@@ -46,7 +46,10 @@ public static class Program
 			case "grab": Wheel(words[1])?.BeginDrag(); return 1;
 			case "release": Wheel(words[1])?.EndDrag(); return 1;
 			case "down":
+				// The pointer gets there a frame before the press, as a real mouse's does.
 				Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
+				PlayerLoop.RunFrame();
+				Report();
 				Input.SetMouseButton(true);
 				return 1;
 			case "move": Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0); return 1;
