@@ -70,6 +70,7 @@ public class GameTests
 	static void MouseDrag(float x, float toX, int steps = 6)
 	{
 		Input.mousePosition = new Vector3(x, 360, 0);
+		Frames(1);
 		Input.SetMouseButton(true);
 		for (int i = 0; i <= steps; i++)
 		{
@@ -360,6 +361,14 @@ public class GameTests
 		Frames(600);
 		Assert.True(GameManager.IsDone());
 		Assert.Equal("RIGHT PLAYER\nWINS THE KISS", Find<GameManager>().winText.targetText.text);
+
+		// It strokes no harder than a finger: a player who keeps stroking forward fast beats it.
+		LoadFight(GameState.GameMode.SinglePlayer);
+		for (int i = 0; i < 100 && !GameManager.IsDone(); i++)
+		{
+			MouseDrag(300, 700, 4);
+		}
+		Assert.Equal(global::Kisser.State.Won, Kisser(false).GetState());
 
 		LoadFight();
 		Frames(300);
