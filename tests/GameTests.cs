@@ -155,6 +155,7 @@ public class GameTests
 		foreach (bool isRight in new[] { false, true })
 		{
 			Sprite chosen = isRight ? GameState.rightSprite : left;
+			Assert.Same(chosen, Kisser(isRight).GetComponentInChildren<HeadLoader>().GetComponent<SpriteRenderer>().sprite);
 			foreach (HeadSplitter half in Kisser(isRight).GetComponentsInChildren<HeadSplitter>())
 			{
 				Sprite shown = half.GetComponent<SpriteRenderer>().sprite;
