@@ -18,6 +18,11 @@ public static class Program
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
+	static bool EndButtonsShown(GameManager manager)
+	{
+		return manager != null && manager.buttonGroup.interactable;
+	}
+
 	static float Number(string word)
 	{
 		return float.Parse(word, CultureInfo.InvariantCulture);
@@ -35,7 +40,7 @@ public static class Program
 	static int Apply(string[] words)
 	{
 		GameManager manager = Find<GameManager>();
-		bool buttons = manager != null && manager.buttonGroup.interactable;
+		bool buttons = EndButtonsShown(manager);
 		switch (words[0])
 		{
 			case "solo": Find<TitleButtons>()?.ClickSolo(); return 1;
@@ -101,8 +106,7 @@ public static class Program
 			}
 			shownTexts[slammer] = text;
 		}
-		GameManager manager = Find<GameManager>();
-		bool buttons = manager != null && manager.buttonGroup.interactable;
+		bool buttons = EndButtonsShown(Find<GameManager>());
 		if (buttons && !buttonsShown)
 		{
 			Console.WriteLine("buttons: rematch, select");

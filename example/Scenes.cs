@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	public static readonly string[] people = { "ann", "bob", "cat", "dan" };
+	static readonly string[] people = { "ann", "bob", "cat", "dan" };
 
 	public static void Register()
 	{
@@ -37,7 +37,7 @@ public static class Scenes
 		return gameObject;
 	}
 
-	public static Sprite Blank(string name, int width = 100, int height = 100)
+	static Sprite Blank(string name, int width = 100, int height = 100)
 	{
 		var texture = new Texture2D(width, height) { name = name };
 		Sprite sprite = Sprite.Create(texture, new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f), 100);

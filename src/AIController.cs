@@ -6,7 +6,6 @@ using UnityEngine;
 /// </summary>
 public class AIController : MonoBehaviour {
 	Kisser kisser;
-	Kisser otherKisser;
 	AIState state;
 
 	Vector2 strokeStep;
@@ -18,9 +17,6 @@ public class AIController : MonoBehaviour {
 		foreach (Kisser k in kissers) {
 			if (k.direction == Kisser.Direction.Left) {
 				kisser = k;
-			}
-			if (k.direction == Kisser.Direction.Right) {
-				otherKisser = k;
 			}
 		}
 		SetState (new ReachState (this));
@@ -35,11 +31,11 @@ public class AIController : MonoBehaviour {
 	}
 
 	public Kisser GetOtherKisser() {
-		return otherKisser;
+		return kisser.GetOtherKisser ();
 	}
 
 	public Tongue GetOtherTongue() {
-		return otherKisser.GetTongue ();
+		return GetOtherKisser ().GetTongue ();
 	}
 
 	public void SetState(AIState newState) {

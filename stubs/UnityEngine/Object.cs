@@ -246,7 +246,7 @@ namespace UnityEngine
 		/// </summary>
 		public void StartCoroutine(IEnumerator routine)
 		{
-			PlayerLoop.StepCoroutine(this, routine, Time.frameCount);
+			PlayerLoop.StepCoroutine(this, routine);
 		}
 
 		public static void print(object message)

@@ -45,7 +45,7 @@ namespace UnityEngine
 				coroutines.Remove(entry);
 				if (!entry.owner.destroyed)
 				{
-					StepCoroutine(entry.owner, entry.routine, Time.frameCount);
+					StepCoroutine(entry.owner, entry.routine);
 				}
 			}
 			SendToEnabled("LateUpdate");
@@ -59,11 +59,11 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StepCoroutine(MonoBehaviour owner, IEnumerator routine, int frame)
+		internal static void StepCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine.MoveNext())
 			{
-				coroutines.Add((owner, routine, frame));
+				coroutines.Add((owner, routine, Time.frameCount));
 			}
 		}
 
