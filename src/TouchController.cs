@@ -201,6 +201,10 @@ public class TouchController : MonoBehaviour
 		if (Input.GetKeyDown ("m")) {
 			Debug.Log ("Mirror mode " + (mirrorMode ? "disabled" : "enabled"));
 			mirrorMode = !mirrorMode;
+			// The mirrored finger ends with mirror mode, even while the mouse is still held.
+			if (!mirrorMode) {
+				fingerSides.Remove (2);
+			}
 		}
 
 		// Stored after all handling so the next frame's mouse delta covers exactly one frame.
