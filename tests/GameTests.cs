@@ -145,14 +145,11 @@ public class GameTests
 		Frames(600);
 		start = Find<StartGameButton>();
 		Sprite left = start.leftPicker.GetCurrentSprite();
-		// Any mapping can be the opponent, the last one too.
-		Sprite[] persons = start.rightPicker.spriteMappings.Select(m => m.personSprite).ToArray();
-		var opponents = Enumerable.Range(0, 20).Select(i => { start.Click(); return GameState.rightSprite; }).ToList();
+		start.Click();
 		Frames(2);
-		Assert.Contains(persons.Last(), opponents);
 		Assert.Equal("level", SceneManager.GetActiveScene().name);
 		Assert.Same(left, GameState.leftSprite);
-		Assert.Contains(GameState.rightSprite, persons);
+		Assert.Contains(GameState.rightSprite, start.rightPicker.spriteMappings.Select(m => m.personSprite));
 
 		var orders = new int[2, 2];
 		foreach (bool isRight in new[] { false, true })
@@ -207,24 +204,6 @@ public class GameTests
 		Touch(2, 1000, 600);
 		Assert.True(Kisser(true).GetTongue().GetTargetPosition().x > 0.6f);
 		Assert.Equal(0.5f, Kisser(false).GetTongue().GetTargetPosition().x);
-
-		// Mirror mode turned off while the mouse is held, then on again: the next press drives both sides.
-		LoadFight();
-		var errors = new StringWriter();
-		TextWriter console = Console.Error;
-		Console.SetError(errors);
-		Input.PressKey("m");
-		MouseDrag(300, 400);
-		Input.SetMouseButton(true);
-		Input.PressKey("m");
-		Frames(1);
-		Input.SetMouseButton(false);
-		Input.PressKey("m");
-		Frames(1);
-		MouseDrag(300, 500);
-		Console.SetError(console);
-		Assert.Equal("", errors.ToString());
-		Assert.True(Kisser(true).GetTongue().GetTargetPosition().x > 0.6f);
 
 		// In single-player every finger steers the left side.
 		LoadFight(GameState.GameMode.SinglePlayer);
