@@ -43,8 +43,8 @@ public class HeadSplitter : MonoBehaviour
 			pivotPoint.y = 1;
 		}
 
-		Sprite newRenderer = Sprite.Create(originalSprite.texture, rect, pivotPoint, 100);
-		renderer.sprite = newRenderer;
+		Sprite halfSprite = Sprite.Create(originalSprite.texture, rect, pivotPoint, 100);
+		renderer.sprite = halfSprite;
 
 		// Above halves sort at 3 and 1, below halves at -3 and -1, top always over its own bottom.
 		if (isAbove)

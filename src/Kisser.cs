@@ -309,9 +309,9 @@ public class Kisser : MonoBehaviour {
 			}
 		}
 
-		var distance2 = GetNormalizedEdgeDistance ();
+		var normalizedDistance = GetNormalizedEdgeDistance ();
 		if (IsMovingBackwards () && state != State.Dead) {
-			PlayGroan (distance2);
+			PlayGroan (normalizedDistance);
 		}
 	}
 

@@ -58,8 +58,8 @@ public class TouchController : MonoBehaviour
 		}
 
 		// Fingers left of the on-screen midpoint between the kissers steer the left one.
-		Vector3 thing = Camera.main.WorldToScreenPoint (GetMidPoint());
-		if (x < thing.x) {
+		Vector3 midPoint = Camera.main.WorldToScreenPoint (GetMidPoint());
+		if (x < midPoint.x) {
 			return true;
 		} else {
 			return false;
