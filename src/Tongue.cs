@@ -143,14 +143,11 @@ public class Tongue : MonoBehaviour
 		var dH = targetHorizontal - horizontal;
 		var dV = targetVertical - vertical;
 
-		var hAmountThatFrame = TONGUE_SPEED;
-		var vAmountThatFrame = TONGUE_SPEED;
 		// Eases at 20 times the gap per second, clamped so one step never passes the target.
-		var realDH = Mathf.Clamp(dH * Time.deltaTime * hAmountThatFrame, -Mathf.Abs(dH), Mathf.Abs(dH));
-		var realDV = Mathf.Clamp(dV * Time.deltaTime * vAmountThatFrame, -Mathf.Abs(dV), Mathf.Abs(dV));
+		var realDH = Mathf.Clamp(dH * Time.deltaTime * TONGUE_SPEED, -Mathf.Abs(dH), Mathf.Abs(dH));
+		var realDV = Mathf.Clamp(dV * Time.deltaTime * TONGUE_SPEED, -Mathf.Abs(dV), Mathf.Abs(dV));
 		PositionTongue(horizontal + realDH, vertical + realDV);
 
-		var otherHorizontal = otherTongue.horizontal;
 		// Difference between this tongue tip, and other tongue tip.
 		var horizontalDistance = GetTipPosition().x - otherTongue.GetTipPosition().x;
 		var directionCorrect = GetKisser().direction == Kisser.Direction.Right ? horizontalDistance > 0 : horizontalDistance < 0;
@@ -166,10 +163,9 @@ public class Tongue : MonoBehaviour
 			// Extending into the other tongue pushes this kisser forward a little and shoves the
 			// other kisser and its tongue back.
 			if (realDH > 0.001) {
-				float selfColissionFactor = 0.5f;
-				GetKisser ().velocity += realDH * GetKisser ().ForwardVector () * selfColissionFactor * TONGUE_PUSH_SELF_FACTOR;
-				otherKisser.velocity -= realDH * otherKisser.ForwardVector () * (1 - selfColissionFactor) * TONGUE_PUSH_OTHER_FACTOR;
-				otherHorizontal = Mathf.Clamp (otherTongue.horizontal - realDH, 0f, 1f);
+				float selfCollisionFactor = 0.5f;
+				GetKisser ().velocity += realDH * GetKisser ().ForwardVector () * selfCollisionFactor * TONGUE_PUSH_SELF_FACTOR;
+				otherKisser.velocity -= realDH * otherKisser.ForwardVector () * (1 - selfCollisionFactor) * TONGUE_PUSH_OTHER_FACTOR;
 				otherTongue.externalPush.x = -realDH;
 			}
 

@@ -95,35 +95,35 @@ public class TongueRendererSimple : MonoBehaviour
 		{
 			// percent runs from 0 up to (n-1)/n and never reaches 1, so no segment sits exactly on
 			// the tip. With 30 segments the last is at 29/30.
-			float percent = (float)i / (float)segments.Length;
+			float percent = (float)i / segments.Length;
 
 			GameObject segment = segments [i];
 
-			float result1 = Mathf.Sin(Mathf.PI * (percent + verticalOffset) + Mathf.PI / 4);
+			float baseBend = Mathf.Sin(Mathf.PI * (percent + verticalOffset) + Mathf.PI / 4);
 			// The base bend fades toward the tip: at percent 0.5 it keeps 75%, near the tip almost
 			// nothing.
-			result1 *= 1 - (percent * percent);
+			baseBend *= 1 - (percent * percent);
 
-			float result2 = Mathf.Sin(Mathf.PI * percent + myY + verticalWiggleOffset);
+			float motionWiggle = Mathf.Sin(Mathf.PI * percent + myY + verticalWiggleOffset);
 
 			// The motion wiggle grows toward the tip and is halved, so the base stays anchored.
-			result2 *= percent * percent;
-			result2 *= 0.5f;
+			motionWiggle *= percent * percent;
+			motionWiggle *= 0.5f;
 
-			float result3 = Mathf.Sin(Mathf.PI * percent * 5 + horizontalWiggleOffset * -1) * Mathf.Clamp(horizontalVelocity * 2, -0.5f, 1);
-			result3 *= percent;
+			float reachWiggle = Mathf.Sin(Mathf.PI * percent * 5 + horizontalWiggleOffset * -1) * Mathf.Clamp(horizontalVelocity * 2, -0.5f, 1);
+			reachWiggle *= percent;
 
 			// Block wiggle makes two full sine humps along the tongue, at most BLOCK_MAG times the
 			// half height when block reaches 1.
-			float result4 = Mathf.Sin(Mathf.PI * percent * 4) * BLOCK_MAG * block;
+			float blockWiggle = Mathf.Sin(Mathf.PI * percent * 4) * BLOCK_MAG * block;
 
-			float result5 = Mathf.Sin(Mathf.PI * Time.time);
-			result5 *= 0.5f;
+			float idleSway = Mathf.Sin(Mathf.PI * Time.time);
+			idleSway *= 0.5f;
 			// Idle sway is strongest at the base and vanishes toward the tip.
-			result5 *= 0.2f * (1 - percent);
+			idleSway *= 0.2f * (1 - percent);
 
 			Vector3 newPos = startPos + (endPos - startPos)*percent;
-			newPos.y += (result1 + result2 + result3 + result4 + result5) * tongueHalf;
+			newPos.y += (baseBend + motionWiggle + reachWiggle + blockWiggle + idleSway) * tongueHalf;
 
 			segment.GetComponent<ContinuousMover>().ContinuousMove(newPos);
 		}
@@ -131,7 +131,7 @@ public class TongueRendererSimple : MonoBehaviour
 		foreach (GameObject segment in segments) {
 			// Scale is 1 when horizontal is 1 and 1.5 when horizontal is 0, e.g. horizontal 0.5
 			// gives 1.125.
-			float s = 1 + 0.5f * Mathf.Pow(1-horizontalOffset, 2);
+			float s = MIN_SCALE + (MAX_SCALE - MIN_SCALE) * Mathf.Pow(1-horizontalOffset, 2);
 			segment.transform.localScale = new Vector3 (s, s, s);
 		}
 	}
@@ -179,7 +179,7 @@ public class TongueRendererSimple : MonoBehaviour
 	void UpdateBlockWiggle() {
 		// Eases block toward its target at rate 10 per second; with frames longer than 0.1 s it
 		// overshoots.
-		block += (blockTarget - block) * Time.deltaTime * 10;
+		block += (blockTarget - block) * Time.deltaTime * BLOCK_SPEED;
 	}
 
 	// Update is called once per frame
